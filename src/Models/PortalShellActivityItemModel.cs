@@ -1,0 +1,3 @@
+namespace Core.Portal.Chrome.Models;
+
+public sealed class PortalShellActivityItemModel : PortalShellActivityFeedItemModel;
