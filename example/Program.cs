@@ -1,3 +1,5 @@
+// Example host of Core.Portal.Chrome: a Blazor Web App (interactive server). ConfiguredSignIn below is a
+// sign-in stand-in (a fixed signed-in user from appsettings.json); the preference store is kept in memory.
 using System.Collections.Concurrent;
 using System.Security.Claims;
 using Core.Contracts;
