@@ -40,7 +40,7 @@ public class PortalApplicationLauncher : ComponentBase
         PortalAppShellComposition.HasApplicationLauncher(LaunchableApplications, CurrentApplicationId);
 
     private PortalShellApplicationModel? FirstSwitchable =>
-        LaunchableApplications.FirstOrDefault(application => !IsCurrent(application));
+        Groups.SelectMany(group => group.Applications).FirstOrDefault(application => !IsCurrent(application));
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {

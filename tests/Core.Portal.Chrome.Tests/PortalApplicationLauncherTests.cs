@@ -50,6 +50,17 @@ public class PortalApplicationLauncherTests : BunitContext
     }
 
     [Fact]
+    public void OpeningFocusesTheFirstSwitchableApplicationInGroupOrder()
+    {
+        var cut = RenderLauncher([Applications[0], Applications[2], Applications[1]]);
+        cut.Find("button.portal-application-launcher-trigger").Click();
+
+        var first = cut.Find("a.portal-application-launcher-main-link");
+        Assert.Equal("/billing", first.GetAttribute("href"));
+        Assert.Equal(first.GetAttribute("blazor:elementReference"), ((ElementReference)JSInterop.VerifyFocusAsyncInvoke().Arguments[0]!).Id);
+    }
+
+    [Fact]
     public void EscapeBackdropAndCloseButtonCloseAndReturnFocusToTrigger()
     {
         var cut = RenderLauncher(Applications);
