@@ -15,6 +15,7 @@
         languageStorageKey: 'portal.language',
         defaultThemePreference: 'system'
     };
+    var documentLanguage = document.documentElement.getAttribute('lang');
 
     function read(key) {
         try {
@@ -67,8 +68,8 @@
         root.setAttribute('data-theme', state.effectiveTheme);
         root.setAttribute('data-text-scale', state.textScale);
         root.setAttribute('data-density', state.density);
-        if (stored.language) {
-            root.setAttribute('lang', stored.language);
+        if (stored.language || documentLanguage) {
+            root.setAttribute('lang', stored.language || documentLanguage);
         }
         return state;
     }

@@ -10,7 +10,7 @@ const source = fs.readFileSync(path.join(__dirname, '../../src/wwwroot/portal-ap
 
 function load(stored = {}, dark = false) {
     const items = new Map(Object.entries(stored));
-    const attributes = {};
+    const attributes = { lang: 'en' };
     const window = {
         localStorage: {
             getItem: key => (items.has(key) ? items.get(key) : null),
@@ -19,7 +19,7 @@ function load(stored = {}, dark = false) {
         },
         matchMedia: () => ({ matches: dark, addEventListener() {} })
     };
-    const document = { documentElement: { setAttribute: (name, value) => { attributes[name] = value; } } };
+    const document = { documentElement: { getAttribute: name => attributes[name], setAttribute: (name, value) => { attributes[name] = value; } } };
     vm.runInNewContext(source, { window, document });
     return { appearance: window.CorePortalAppearance, items, attributes };
 }
@@ -49,6 +49,8 @@ test('set calls store normalised values and system follows the color scheme', ()
         'portal.theme': 'light', 'portal.density': 'compact', 'portal.language': 'nb-NO', 'portal.displayTimeZone': 'Europe/Oslo'
     });
     assert.strictEqual(attributes.lang, 'nb-NO');
+    appearance.setLanguage('');
+    assert.strictEqual(attributes.lang, 'en');
 });
 
 test('hydrateFromProfile stores the values given and readAll falls back to defaults', () => {
