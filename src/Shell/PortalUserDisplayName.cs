@@ -2,7 +2,7 @@ using System.Security.Claims;
 namespace Core.Portal.Chrome.Shell;
 public static class PortalUserDisplayName
 {
- private static readonly string[] DirectNameClaimTypes=["name","http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name","display_name","preferred_username"];
+ private static readonly string[] DirectNameClaimTypes=["name",ClaimTypes.Name,"display_name","preferred_username"];
  public static string? Resolve(ClaimsPrincipal user)
  {
   ArgumentNullException.ThrowIfNull(user); string? given=ClaimValue(user,"given_name")??ClaimValue(user,ClaimTypes.GivenName);
