@@ -116,19 +116,17 @@ public sealed class PortalAppearanceService
             return;
         }
 
-        var preference = (state.ThemePreference?.ToLowerInvariant()) switch
+        CurrentPreference = state.ThemePreference?.ToLowerInvariant() switch
         {
             "light" => PortalThemePreference.Light,
             "dark" => PortalThemePreference.Dark,
             _ => PortalThemePreference.System
         };
-
-        CurrentPreference = preference;
         EffectiveThemeName = string.Equals(state.EffectiveTheme, "dark", StringComparison.OrdinalIgnoreCase)
             ? "dark"
             : "light";
         TextScale = state.TextScale is "small" or "large" or "xlarge" ? state.TextScale : "default";
-        Density = (state.Density?.ToLowerInvariant()) switch
+        Density = state.Density?.ToLowerInvariant() switch
         {
             "compact" => "compact",
             "comfortable" or "spacious" => "comfortable",
