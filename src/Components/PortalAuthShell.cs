@@ -66,7 +66,7 @@ public class PortalAuthShell : ComponentBase
         {
             __builder.OpenElement(4, "img");
             __builder.AddAttribute(5, "class", "core-auth-hero-logo");
-            __builder.AddAttribute(6, "src", HeroLogoSrc!);
+            __builder.AddAttribute(6, "src", HeroLogoSrc);
             __builder.AddAttribute(7, "alt", LogoAlt);
             __builder.CloseElement();
         }
@@ -88,7 +88,7 @@ public class PortalAuthShell : ComponentBase
         {
             __builder.OpenElement(15, "img");
             __builder.AddAttribute(16, "class", "core-auth-card-logo");
-            __builder.AddAttribute(17, "src", CardLogoSrc!);
+            __builder.AddAttribute(17, "src", CardLogoSrc);
             __builder.AddAttribute(18, "alt", LogoAlt);
             __builder.CloseElement();
         }

@@ -98,7 +98,7 @@ public class PortalBrandLockup : ComponentBase
         {
             __builder.OpenElement(4, "img");
             __builder.AddAttribute(5, "class", "portal-brand-mark-image");
-            __builder.AddAttribute(6, "src", MarkImageSrc!);
+            __builder.AddAttribute(6, "src", MarkImageSrc);
             __builder.AddAttribute(7, "alt", MarkImageAlt);
             __builder.CloseElement();
         }

@@ -171,7 +171,7 @@ public class PortalKpiSummaryCard : ComponentBase
         __builder.AddAttribute(37, "cy", "22");
         __builder.AddAttribute(38, "r", "18");
         __builder.AddAttribute(39, "pathLength", "100");
-        __builder.AddAttribute(40, "style", "--portal-kpi-offset:" + (ProgressOffset));
+        __builder.AddAttribute(40, "style", "--portal-kpi-offset:" + ProgressOffset);
         __builder.CloseElement();
         __builder.CloseElement();
         __builder.AddMarkupContent(41, "\n            ");
