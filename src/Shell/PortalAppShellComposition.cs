@@ -204,7 +204,7 @@ public static class PortalAppShellComposition
         string? currentPath)
     {
         var current = NormalizeNavigationPath(currentPath);
-        var links = groups
+        return groups
             .SelectMany(group => group.Sections)
             .SelectMany(section => section.Links.Concat(section.Trees.SelectMany(tree => tree.Links)))
             .Select(link => new { Link = link, Path = NormalizeNavigationPath(link.Href) })
@@ -214,9 +214,8 @@ public static class PortalAppShellComposition
                 || current.StartsWith(candidate.Path + "/", StringComparison.OrdinalIgnoreCase))
             .OrderByDescending(candidate => string.Equals(current, candidate.Path, StringComparison.OrdinalIgnoreCase))
             .ThenByDescending(candidate => candidate.Path.Length)
-            .Select(candidate => candidate.Link);
-
-        return links.FirstOrDefault();
+            .Select(candidate => candidate.Link)
+            .FirstOrDefault();
     }
 
     private static string NormalizeNavigationPath(string? value)
